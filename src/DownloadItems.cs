@@ -3,6 +3,7 @@ namespace ElbeLix
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using System.Net;
     using System.Net.Cache;
 
@@ -75,6 +76,12 @@ namespace ElbeLix
                     }
                 }
 
+                if (this.IsTargetUrLsGiven)
+                {
+                    // Targets of the URLs that are left out go too, so each file keeps its own target.
+                    this.TargetUrlList = this.TargetUrlList.Where((target, index) => !this.isInvalidUrl(this.UrlList[index])).ToList();
+                }
+
                 this.UrlList.RemoveAll(isInvalidUrl);
                 if (this.UrlList.Count == 0)
                 {
@@ -127,6 +134,7 @@ namespace ElbeLix
                                                                                             this.Wmgr.ThreadKey,
                                                                                             DownloadStage.CANCELED,
                                                                                             invalidURLs);
+                                this._isCancelHandled = true;
                                 this.Wmgr.OnRaiseDownLoadListEvent(downloadlistEventArgsCanceled);
                                 this.Wmgr.Log(WebServiceManagerResource.Canceled + WebServiceManagerResource.Colon + WebServiceManagerResource.DownloadFromURL);
                             }
@@ -248,6 +256,7 @@ namespace ElbeLix
                                                                                     this.Wmgr.ThreadKey,
                                                                                     DownloadStage.CANCELED,
                                                                                     invalidURLs);
+                            this._isCancelHandled = true;
                             this.Wmgr.OnRaiseDownLoadListEvent(downloadlistEventArgsCanceled);
                             this.Wmgr.Log(WebServiceManagerResource.Canceled + WebServiceManagerResource.Colon + WebServiceManagerResource.DownloadFromURL);
                         }
@@ -353,6 +362,7 @@ namespace ElbeLix
                                                                             this.Wmgr.ThreadKey,
                                                                             DownloadStage.CANCELED,
                                                                             invalidURLs);
+                        this._isCancelHandled = true;
                         this.Wmgr.OnRaiseDownLoadListEvent(downloadlistEventArgsCanceled);
                         this.Wmgr.Log(WebServiceManagerResource.Canceled + WebServiceManagerResource.Colon + WebServiceManagerResource.DownloadFromURL);
                     }
@@ -378,6 +388,7 @@ namespace ElbeLix
                             DownloadStage.CANCELED,
                             this.invalidURLs);
 
+                        this._isCancelHandled = true;
                         this.Wmgr.OnRaiseDownLoadListEvent(downloadlistEventArgsCanceled);
                         this.Wmgr.Log(WebServiceManagerResource.Canceled + WebServiceManagerResource.Colon + WebServiceManagerResource.DownloadFromURL);
                     }
@@ -548,6 +559,7 @@ namespace ElbeLix
                                                                                         this.Wmgr.ThreadKey,
                                                                                         DownloadStage.CANCELED,
                                                                                         invalidURLs);
+                                this._isCancelHandled = true;
                                 this.Wmgr.OnRaiseDownLoadListEvent(downloadlistEventArgsCanceled);
                                 this.Wmgr.Log(WebServiceManagerResource.Canceled + WebServiceManagerResource.Colon + WebServiceManagerResource.DownloadFromURL);
                             }

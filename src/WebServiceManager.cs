@@ -458,9 +458,9 @@ namespace ElbeLix
                 download.Wmgr = this;
                 download.UrlList = urlList;
                 download.IsTargetUrLsGiven = false;
-                // IsPackageSizeGiven is true here, but ListSize is never assigned, so it keeps
-                // whatever default DownloadItems gives it.
-                download.IsPackageSizeGiven = true;
+                // No total size is supplied, so IsPackageSizeGiven is false and the size is read
+                // from the server first.
+                download.IsPackageSizeGiven = false;
                 ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
                 _downloadListThread = new Thread(downloadlistthread);
                 _downloadListThread.CurrentCulture = Thread.CurrentThread.CurrentCulture;

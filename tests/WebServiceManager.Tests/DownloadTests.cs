@@ -1,0 +1,178 @@
+namespace ElbeLix.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Threading;
+    using Xunit;
+
+    /// <summary>
+    /// List downloads of the stand-in service's files, to given targets and into TempDownloadFolder
+    /// </summary>
+    public class DownloadTests : IDisposable
+    {
+        private readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "WebServiceManagerTests", Guid.NewGuid().ToString("N"));
+        private readonly string files;
+        private readonly StandIn service;
+        private readonly List<DownloadStage> stages = new List<DownloadStage>();
+        private readonly List<int> progress = new List<int>();
+        private readonly ManualResetEventSlim ended = new ManualResetEventSlim();
+        private DownLoadListEventArgs last;
+
+        public DownloadTests()
+        {
+            this.files = Path.Combine(this.folder, "served");
+            Directory.CreateDirectory(this.files);
+            Random random = new Random(7);
+            foreach (KeyValuePair<string, int> file in new Dictionary<string, int> { { "a.bin", 250000 }, { "b.bin", 1000 } })
+            {
+                byte[] bytes = new byte[file.Value];
+                random.NextBytes(bytes);
+                File.WriteAllBytes(Path.Combine(this.files, file.Key), bytes);
+            }
+
+            this.service = new StandIn("catalog.xml", this.files);
+            this.manager.DownLoadListEvent += this.OnDownLoadList;
+            this.manager.DownloadListProgressEvent += this.OnProgress;
+        }
+
+        public void Dispose()
+        {
+            this.manager.DownLoadListEvent -= this.OnDownLoadList;
+            this.manager.DownloadListProgressEvent -= this.OnProgress;
+            this.service.Dispose();
+        }
+
+        private void OnDownLoadList(object sender, DownLoadListEventArgs a)
+        {
+            lock (this.stages)
+            {
+                this.stages.Add(a.downloadListStatus);
+            }
+
+            this.last = a;
+            if (a.downloadListStatus != DownloadStage.START)
+            {
+                this.ended.Set();
+            }
+        }
+
+        private void OnProgress(object sender, DownloadListProgressEventArgs a)
+        {
+            this.progress.Add(a.downloadListProgressprogressCount);
+        }
+
+        private string Url(string name)
+        {
+            return this.service.BaseUrl + name;
+        }
+
+        private string Target(string name)
+        {
+            return Path.Combine(this.folder, "targets", "sub", name);
+        }
+
+        private void AssertSame(string served, string downloaded)
+        {
+            Assert.Equal(File.ReadAllBytes(Path.Combine(this.files, served)), File.ReadAllBytes(downloaded));
+        }
+
+        private void Download(Func<bool> start)
+        {
+            Assert.True(start());
+            Assert.True(this.ended.Wait(StandIn.Wait), "the download did not end");
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FilesLandAtTheirTargets(bool sizeGiven)
+        {
+            Dictionary<string, string> pairs = new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } };
+            this.Download(() => sizeGiven ? this.manager.DownloadList(pairs, 251000) : this.manager.DownloadList(pairs));
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.END }, this.stages.ToArray());
+            Assert.Equal(100, this.progress.Last());
+            this.AssertSame("a.bin", this.Target("a.bin"));
+            this.AssertSame("b.bin", this.Target("b.bin"));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FilesLandInTheTempDownloadFolder(bool sizeGiven)
+        {
+            this.manager.TempDownloadFolder = Path.Combine(this.folder, "temp");
+            List<string> urls = new List<string> { this.Url("a.bin"), this.Url("b.bin") };
+            this.Download(() => sizeGiven ? this.manager.DownloadList(urls, 251000) : this.manager.DownloadList(urls));
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.END }, this.stages.ToArray());
+            Assert.Equal(100, this.progress.Last());
+            this.AssertSame("a.bin", Path.Combine(this.folder, "temp", "a.bin"));
+            this.AssertSame("b.bin", Path.Combine(this.folder, "temp", "b.bin"));
+        }
+
+        [Fact]
+        public void OneCancelEndsTheDownloadOnce()
+        {
+            // The first progress event comes from the download thread before any file is fetched.
+            WebServiceManager.DownloadListProgressEventHandler cancel = (s, a) => this.manager.CancelDownloads();
+            this.manager.DownloadListProgressEvent += cancel;
+            try
+            {
+                this.Download(() => this.manager.DownloadList(new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } }, 251000));
+            }
+            finally
+            {
+                this.manager.DownloadListProgressEvent -= cancel;
+            }
+
+            Thread.Sleep(500);
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.CANCELED }, this.stages.ToArray());
+            Assert.False(this.manager.IsDownloadinProgress());
+        }
+
+        [Fact]
+        public void UrlThatDoesNotExistIsLeftOut()
+        {
+            this.Download(() => this.manager.DownloadList(new Dictionary<string, string> { { this.Url("nope.bin"), this.Target("nope.bin") }, { this.Url("b.bin"), this.Target("b.bin") } }));
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.END }, this.stages.ToArray());
+            Assert.Equal(new[] { this.Url("nope.bin") }, this.last.InvalidUrls.ToArray());
+            this.AssertSame("b.bin", this.Target("b.bin"));
+            Assert.False(File.Exists(this.Target("nope.bin")));
+        }
+
+        [Fact]
+        public void ListOfOnlyMissingUrlsEndsWithNothingWritten()
+        {
+            this.Download(() => this.manager.DownloadList(new Dictionary<string, string> { { this.Url("nope.bin"), this.Target("nope.bin") } }));
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.END }, this.stages.ToArray());
+            Assert.False(Directory.Exists(Path.Combine(this.folder, "targets")));
+        }
+
+        [Fact]
+        public void SecondDownloadIsRefusedWhileOneRuns()
+        {
+            bool? secondStarted = null;
+            WebServiceManager.DownLoadListEventHandler second = (s, a) =>
+            {
+                if (a.downloadListStatus == DownloadStage.START)
+                {
+                    secondStarted = this.manager.DownloadList(new List<string> { this.Url("b.bin") });
+                }
+            };
+            this.manager.DownLoadListEvent += second;
+            try
+            {
+                this.Download(() => this.manager.DownloadList(new Dictionary<string, string> { { this.Url("b.bin"), this.Target("b.bin") } }));
+            }
+            finally
+            {
+                this.manager.DownLoadListEvent -= second;
+            }
+
+            Assert.False(secondStarted);
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.END }, this.stages.ToArray());
+        }
+    }
+}
