@@ -2,8 +2,6 @@ namespace ElbeLix.Tests
 {
     using System;
     using System.Collections.Generic;
-    using System.Net;
-    using System.Net.Sockets;
     using System.Threading;
     using Xunit;
 
@@ -19,11 +17,7 @@ namespace ElbeLix.Tests
         /// </summary>
         private static string ClosedUrl()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return "http://127.0.0.1:" + port + "/NG123ScanUpdates.asmx";
+            return "http://127.0.0.1:" + StandIn.FreePort() + "/NG123ScanUpdates.asmx";
         }
 
         [Fact]
