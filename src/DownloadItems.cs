@@ -242,6 +242,12 @@ namespace ElbeLix
                 {
                     this.dwDownloadURL(url, this._itemNumber);
 
+                    // A file that failed has raised FAILURE already, so the rest of the list is not fetched.
+                    if (this._isAborted)
+                    {
+                        return;
+                    }
+
                     this._itemNumber++;
 
                     if (this.Wmgr.CancelDownload)
@@ -495,6 +501,7 @@ namespace ElbeLix
                                                                                     DownloadStage.FAILURE,
                                                                                     invalidURLs);
                             this.Wmgr.OnRaiseDownLoadListEvent(downloadlistEventArgsFailure);
+                            this._isAborted = true;
                             this.Wmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + e.Message);
                             return;
                         }
@@ -541,7 +548,9 @@ namespace ElbeLix
                     clientFile.Write(buffer, 0, bytesSize);
                     this._completedSize = this._completedSize + bytesSize;
                     bytesDownloaded = bytesDownloaded + bytesSize;
-                    if (bytesDownloaded % DOWNLOAD_CHUNK_SIZE == 0)
+
+                    // Reads return any number of bytes, so this runs once each time a read passes a chunk boundary.
+                    if (bytesDownloaded % DOWNLOAD_CHUNK_SIZE < bytesSize)
                     {
                         clientFile.Flush();
                         if (true == this.Wmgr.CancelDownload)

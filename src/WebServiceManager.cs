@@ -348,6 +348,7 @@ namespace ElbeLix
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
                 _downloadListThread.Name = "EVRERA: Download List"; 
+                IsDownloadListInProgress = true;
                 _downloadListThread.Start();
                 Log(WebServiceManagerResource.DownloadListByDictionary + WebServiceManagerResource.Colon + WebServiceManagerResource.ThreadToHandleDownloadWasCraeted);
                 return true;
@@ -386,6 +387,7 @@ namespace ElbeLix
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
                 _downloadListThread.Name = "EVRERA: Download List";
+                IsDownloadListInProgress = true;
                 _downloadListThread.Start();
                 Log(WebServiceManagerResource.DownloadListByDictionary + WebServiceManagerResource.Colon + WebServiceManagerResource.ThreadToHandleDownloadWasCraeted);
                 return true;
@@ -430,6 +432,7 @@ namespace ElbeLix
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
                 _downloadListThread.Name = "EVRERA: Download List";
+                IsDownloadListInProgress = true;
                 _downloadListThread.Start();
                 Log(WebServiceManagerResource.DownloadListByList + WebServiceManagerResource.Colon + WebServiceManagerResource.ThreadToHandleDownloadWasCraeted);
                 return true;
@@ -467,6 +470,7 @@ namespace ElbeLix
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
                 _downloadListThread.Name = "EVRERA: Download List";
+                IsDownloadListInProgress = true;
                 _downloadListThread.Start();
                 Log(WebServiceManagerResource.DownloadListByList + WebServiceManagerResource.Colon + WebServiceManagerResource.ThreadToHandleDownloadWasCraeted);
                 return true;
@@ -488,6 +492,7 @@ namespace ElbeLix
             Log(WebServiceManagerResource.CheckServiceAvailability);
             // Created outside the try so that the finally block can always disable and dispose it.
             System.Timers.Timer timer = new System.Timers.Timer();
+            Thread Workingthread = null;
             try
             {
                 // All three flags are reset before the worker starts, so results from an earlier
@@ -496,7 +501,7 @@ namespace ElbeLix
                 _isServiceAvailableStatusChanged = false;
                 _timerElapsed = false;
                 WebServiceMetods webservicemethods = new WebServiceMetods(this);
-                Thread Workingthread = new Thread(new ThreadStart(webservicemethods.wsCheckServiceAvailability))
+                Workingthread = new Thread(new ThreadStart(webservicemethods.wsCheckServiceAvailability))
                 {
                     CurrentCulture = Thread.CurrentThread.CurrentCulture,
                     CurrentUICulture = Thread.CurrentThread.CurrentUICulture,
@@ -536,11 +541,11 @@ namespace ElbeLix
             {
                 timer.Enabled = false;
                 timer.Dispose();
-                // Every availability check, successful or not, aborts the most recent
-                // download-list thread, including one that is still running.
-                if (_downloadListThread != null)
+                // Every availability check, successful or not, aborts its own worker, which is still
+                // waiting for the service when the timeout ran out; a running download is left alone.
+                if (Workingthread != null)
                 {
-                    _downloadListThread.Abort();
+                    Workingthread.Abort();
                 }
             }
         }
@@ -688,8 +693,8 @@ namespace ElbeLix
         /// </summary>
         Thread _downloadListThread = null;
         /// <summary>
-        /// The download workers set these flags; DownloadList reads them to refuse overlapping
-        /// downloads.
+        /// The download workers set these flags, and DownloadList sets the list flag before it
+        /// starts one; DownloadList reads them to refuse overlapping downloads.
         /// </summary>
         internal bool IsDownloadUrlInProgress = false;
         internal bool IsDownloadListInProgress = false;

@@ -83,11 +83,11 @@ namespace ElbeLix
         internal virtual void OnRaiseWebServiceQueryStartedEvent(WebServiceQueryStartedEventArgs e)
         {
 
-            // The handler check and the invoke are not atomic; a handler removed on another thread
-            // in between can cause a null reference.
+            // The invoke reads the handlers once more, so a handler removed on another thread after
+            // the check is skipped, not invoked through a null reference.
             if (WebServiceQueryStartedEvent != null)
             {
-                WebServiceQueryStartedEvent(this, e);
+                WebServiceQueryStartedEvent?.Invoke(this, e);
                 // The log line is written only when a handler is attached, after the handlers have
                 // run.
                 Log(WebServiceManagerResource.WebServiceQueryStartedEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
@@ -107,9 +107,8 @@ namespace ElbeLix
             // Nothing outside the class can subscribe to this private event.
             if (URLAvailableEvent != null)
             {
-                URLAvailableEvent(this, e);
-                // This logs the URL-list message resource, not a URL-available one.
-                Log(WebServiceManagerResource.URLListAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
+                URLAvailableEvent?.Invoke(this, e);
+                Log(WebServiceManagerResource.URLAvailableEventHandler + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
         /// <summary>
@@ -127,7 +126,7 @@ namespace ElbeLix
             // marshal any UI work themselves.
             if (PluginListByModelAvailableEvent != null)
             {
-                PluginListByModelAvailableEvent(this, e);
+                PluginListByModelAvailableEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.PluginListByModelAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -144,7 +143,7 @@ namespace ElbeLix
 
             if (PluginListByModelandFirmwareVersionAvailableEvent != null)
             {
-                PluginListByModelandFirmwareVersionAvailableEvent(this, e);
+                PluginListByModelandFirmwareVersionAvailableEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.PluginListByModelandFirmwareVersionAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -161,7 +160,7 @@ namespace ElbeLix
 
             if (PluginListByFamilyAvailableEvent != null)
             {
-                PluginListByFamilyAvailableEvent(this, e);
+                PluginListByFamilyAvailableEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.PluginListByFamilyAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -177,7 +176,7 @@ namespace ElbeLix
         {
             if (AppUpdateManifestURLAvailableEvent != null)
             {
-                AppUpdateManifestURLAvailableEvent(this, e);
+                AppUpdateManifestURLAvailableEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.AppUpdateManifestURLAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -193,7 +192,7 @@ namespace ElbeLix
         {
             if (URLListAvailableEvent != null)
             {
-                URLListAvailableEvent(this, e);
+                URLListAvailableEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.URLListAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -209,7 +208,7 @@ namespace ElbeLix
         {
             if (AllPluginsListAvailableEvent != null)
             {
-                AllPluginsListAvailableEvent(this, e);
+                AllPluginsListAvailableEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.AllPluginsListAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -225,7 +224,7 @@ namespace ElbeLix
         {
             if (LanguageListAvailableEvent != null)
             {
-                LanguageListAvailableEvent(this, e);
+                LanguageListAvailableEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.LanguageListAvailableEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -245,7 +244,7 @@ namespace ElbeLix
             // class can subscribe.
             if (DownloadWebItemEvent != null)
             {
-                DownloadWebItemEvent(this, e);
+                DownloadWebItemEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.DownloadWebItemEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -258,7 +257,7 @@ namespace ElbeLix
         {
             if (DownloadWebItemProgressEvent != null)
             {
-                DownloadWebItemProgressEvent(this, e);
+                DownloadWebItemProgressEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.DownloadWebItemProgressEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -276,7 +275,7 @@ namespace ElbeLix
             // Raised from the download thread once the list finishes.
             if (DownLoadListEvent != null)
             {
-                DownLoadListEvent(this, e);
+                DownLoadListEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.DownLoadListEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -289,7 +288,7 @@ namespace ElbeLix
         {
             if (DownloadListProgressEvent != null)
             {
-                DownloadListProgressEvent(this, e);
+                DownloadListProgressEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.DownloadListProgressEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }
@@ -307,7 +306,7 @@ namespace ElbeLix
             // worker threads cannot throw back to the caller.
             if (ErrorEvent != null)
             {
-                ErrorEvent(this, e);
+                ErrorEvent?.Invoke(this, e);
                 Log(WebServiceManagerResource.ErrorEvent + WebServiceManagerResource.Colon + WebServiceManagerResource.EventFired);
             }
         }

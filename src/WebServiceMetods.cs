@@ -28,7 +28,8 @@ namespace ElbeLix
 
         #region member Variables
         /// <summary>
-        /// This is the event key for the manifest URL reply.
+        /// An event key; nothing assigns it, and every reply, the manifest URL's too, carries the
+        /// manager's ThreadKey.
         /// </summary>
         public int Key;
         private WebServiceManager _wsmgr;
@@ -361,8 +362,8 @@ namespace ElbeLix
             {
                 qs = WebServiceQueryStatus.NOTAVAILABLE;
             }
-            // This event carries Key, whereas every other event here carries _wsmgr.ThreadKey.
-            URLAvailableEventArgs eArgs = new URLAvailableEventArgs(this.Key,qs, url);
+            // Like its failure event and the query-started event, this carries _wsmgr.ThreadKey.
+            URLAvailableEventArgs eArgs = new URLAvailableEventArgs(_wsmgr.ThreadKey,qs, url);
             _wsmgr.OnRaiseAppUpdateManifestURLAvailableEvent(eArgs);
         }
 

@@ -112,11 +112,20 @@ namespace ElbeLix.Tests
             this.AssertSame("b.bin", Path.Combine(this.folder, "temp", "b.bin"));
         }
 
-        [Fact]
-        public void OneCancelEndsTheDownloadOnce()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void OneCancelEndsTheDownloadOnce(bool whileFetching)
         {
-            // The first progress event comes from the download thread before any file is fetched.
-            WebServiceManager.DownloadListProgressEventHandler cancel = (s, a) => this.manager.CancelDownloads();
+            // The first progress event comes from the download thread before any file is fetched;
+            // a later one comes once the first bytes of a.bin are written.
+            WebServiceManager.DownloadListProgressEventHandler cancel = (s, a) =>
+            {
+                if (!whileFetching || a.DownloadCompleted > 0)
+                {
+                    this.manager.CancelDownloads();
+                }
+            };
             this.manager.DownloadListProgressEvent += cancel;
             try
             {
@@ -130,6 +139,72 @@ namespace ElbeLix.Tests
             Thread.Sleep(500);
             Assert.Equal(new[] { DownloadStage.START, DownloadStage.CANCELED }, this.stages.ToArray());
             Assert.False(this.manager.IsDownloadinProgress());
+            Assert.True(!File.Exists(this.Target("a.bin")) || new FileInfo(this.Target("a.bin")).Length < 250000, "a.bin was fetched whole");
+            Assert.False(File.Exists(this.Target("b.bin")));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FileThatFailsEndsTheList(bool targetBlocked)
+        {
+            // a.bin passes the check for missing URLs, then is gone from the server before it is
+            // fetched; or a file stands where the targets' folder must be made.
+            if (targetBlocked)
+            {
+                File.WriteAllText(Path.Combine(this.folder, "targets"), string.Empty);
+            }
+
+            WebServiceManager.DownloadListProgressEventHandler remove = (s, a) =>
+            {
+                if (!targetBlocked)
+                {
+                    File.Delete(Path.Combine(this.files, "a.bin"));
+                }
+            };
+            this.manager.DownloadListProgressEvent += remove;
+            try
+            {
+                this.Download(() => this.manager.DownloadList(new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } }, 251000));
+            }
+            finally
+            {
+                this.manager.DownloadListProgressEvent -= remove;
+            }
+
+            Thread.Sleep(500);
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.FAILURE }, this.stages.ToArray());
+            Assert.False(File.Exists(this.Target("b.bin")));
+            Assert.False(this.manager.IsDownloadinProgress());
+        }
+
+        [Fact]
+        public void AvailabilityCheckLeavesARunningDownloadAlone()
+        {
+            ManualResetEventSlim fetching = new ManualResetEventSlim();
+            ManualResetEventSlim serviceChecked = new ManualResetEventSlim();
+            WebServiceManager.DownloadListProgressEventHandler hold = (s, a) =>
+            {
+                fetching.Set();
+                serviceChecked.Wait(StandIn.Wait);
+            };
+            this.manager.DownloadListProgressEvent += hold;
+            try
+            {
+                Assert.True(this.manager.DownloadList(new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } }, 251000));
+                Assert.True(fetching.Wait(StandIn.Wait));
+                Assert.True(this.manager.CheckServiceAvailability());
+                serviceChecked.Set();
+                Assert.True(this.ended.Wait(StandIn.Wait), "the download did not end");
+            }
+            finally
+            {
+                this.manager.DownloadListProgressEvent -= hold;
+            }
+
+            Assert.Equal(new[] { DownloadStage.START, DownloadStage.END }, this.stages.ToArray());
+            this.AssertSame("a.bin", this.Target("a.bin"));
+            this.AssertSame("b.bin", this.Target("b.bin"));
         }
 
         [Fact]
