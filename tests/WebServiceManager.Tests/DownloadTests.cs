@@ -85,12 +85,36 @@ namespace ElbeLix.Tests
             Assert.True(this.ended.Wait(StandIn.Wait), "the download did not end");
         }
 
+        private Dictionary<string, string> BothToTargets()
+        {
+            return new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } };
+        }
+
+        /// <summary>
+        /// Downloads a.bin and b.bin to their targets, given their size, with a progress handler
+        /// attached, and leaves time for stages raised after the first end
+        /// </summary>
+        private void DownloadBothWith(WebServiceManager.DownloadListProgressEventHandler onProgress)
+        {
+            this.manager.DownloadListProgressEvent += onProgress;
+            try
+            {
+                this.Download(() => this.manager.DownloadList(this.BothToTargets(), 251000));
+            }
+            finally
+            {
+                this.manager.DownloadListProgressEvent -= onProgress;
+            }
+
+            Thread.Sleep(500);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public void FilesLandAtTheirTargets(bool sizeGiven)
         {
-            Dictionary<string, string> pairs = new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } };
+            Dictionary<string, string> pairs = this.BothToTargets();
             this.Download(() => sizeGiven ? this.manager.DownloadList(pairs, 251000) : this.manager.DownloadList(pairs));
             Assert.Equal(new[] { DownloadStage.START, DownloadStage.END }, this.stages.ToArray());
             Assert.Equal(100, this.progress.Last());
@@ -126,17 +150,7 @@ namespace ElbeLix.Tests
                     this.manager.CancelDownloads();
                 }
             };
-            this.manager.DownloadListProgressEvent += cancel;
-            try
-            {
-                this.Download(() => this.manager.DownloadList(new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } }, 251000));
-            }
-            finally
-            {
-                this.manager.DownloadListProgressEvent -= cancel;
-            }
-
-            Thread.Sleep(500);
+            this.DownloadBothWith(cancel);
             Assert.Equal(new[] { DownloadStage.START, DownloadStage.CANCELED }, this.stages.ToArray());
             Assert.False(this.manager.IsDownloadinProgress());
             Assert.True(!File.Exists(this.Target("a.bin")) || new FileInfo(this.Target("a.bin")).Length < 250000, "a.bin was fetched whole");
@@ -162,17 +176,7 @@ namespace ElbeLix.Tests
                     File.Delete(Path.Combine(this.files, "a.bin"));
                 }
             };
-            this.manager.DownloadListProgressEvent += remove;
-            try
-            {
-                this.Download(() => this.manager.DownloadList(new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } }, 251000));
-            }
-            finally
-            {
-                this.manager.DownloadListProgressEvent -= remove;
-            }
-
-            Thread.Sleep(500);
+            this.DownloadBothWith(remove);
             Assert.Equal(new[] { DownloadStage.START, DownloadStage.FAILURE }, this.stages.ToArray());
             Assert.False(File.Exists(this.Target("b.bin")));
             Assert.False(this.manager.IsDownloadinProgress());
@@ -191,7 +195,7 @@ namespace ElbeLix.Tests
             this.manager.DownloadListProgressEvent += hold;
             try
             {
-                Assert.True(this.manager.DownloadList(new Dictionary<string, string> { { this.Url("a.bin"), this.Target("a.bin") }, { this.Url("b.bin"), this.Target("b.bin") } }, 251000));
+                Assert.True(this.manager.DownloadList(this.BothToTargets(), 251000));
                 Assert.True(fetching.Wait(StandIn.Wait));
                 Assert.True(this.manager.CheckServiceAvailability());
                 serviceChecked.Set();
