@@ -16,15 +16,15 @@ namespace ElbeLix
         private const int THOUSAND = 1000;
         private const int DEFAULT_ESTIMATED_TIME = 10;
         private const int DOWNLOAD_CHUNK_SIZE = 1024 * 100;
-        private const int FOUR = 4;
-        private const int NINTY_FOUR = 94;
-        private const int FIVE = 5;
+        private const int SIZE_CHECK_STEPS = 4;
+        private const int DOWNLOAD_PROGRESS_STEPS = 94;
+        private const int SIZE_CHECK_PROGRESS = 5;
         private List<int> _removelist = new List<int>();
         private List<string> invalidURLs = new List<string>();
         internal WebServiceManager Wmgr;
         internal List<string> UrlList;
         internal List<string> TargetUrlList;
-        internal bool IsTargetUrLsGiven;
+        internal bool IsTargetUrlsGiven;
         internal long ListSize;
         internal bool IsPackageSizeGiven;
         internal List<string> ValidUrlList;
@@ -76,7 +76,7 @@ namespace ElbeLix
                     }
                 }
 
-                if (this.IsTargetUrLsGiven)
+                if (this.IsTargetUrlsGiven)
                 {
                     // Targets of the URLs that are left out go too, so each file keeps its own target.
                     this.TargetUrlList = this.TargetUrlList.Where((target, index) => !this.isInvalidUrl(this.UrlList[index])).ToList();
@@ -113,7 +113,7 @@ namespace ElbeLix
 
                 if (false == this.IsPackageSizeGiven)
                 {
-                    this._fileBlockSize = this.UrlList.Count / FOUR;
+                    this._fileBlockSize = this.UrlList.Count / SIZE_CHECK_STEPS;
 
                     if (0 == this._fileBlockSize)
                     {
@@ -160,7 +160,7 @@ namespace ElbeLix
                         }
 
                         this.ValidUrlList.Add(url);
-                        if (this.IsTargetUrLsGiven)
+                        if (this.IsTargetUrlsGiven)
                         {
                             this.ValidTargetUrlList.Add(this.TargetUrlList[urlNumber]);
                         }
@@ -171,14 +171,14 @@ namespace ElbeLix
                         if (0 == urlNumber % this._fileBlockSize)
                         {
                             this._progressCount++;
-                            DownloadListProgressEventArgs eventargsProgress1 = new DownloadListProgressEventArgs(
+                            DownloadListProgressEventArgs eventargsSizeCheckStep = new DownloadListProgressEventArgs(
                                                                         this.Wmgr.ThreadKey,
                                                                         this._itemNumber,
                                                                         this._progressCount,
                                                                         this._packageSize,
                                                                         this._completedSize,
                                                                         DEFAULT_ESTIMATED_TIME);
-                            this.Wmgr.OnRaiseDownloadListProgressEvent(eventargsProgress1);
+                            this.Wmgr.OnRaiseDownloadListProgressEvent(eventargsSizeCheckStep);
                         }
                     }
 
@@ -198,21 +198,21 @@ namespace ElbeLix
                     }
 
                     this._progressCount = this._progressCount + 1;
-                    if (this._progressCount < FIVE)
+                    if (this._progressCount < SIZE_CHECK_PROGRESS)
                     {
-                        this._progressCount = FIVE;
+                        this._progressCount = SIZE_CHECK_PROGRESS;
                     }
 
-                    DownloadListProgressEventArgs eventargsProgress2 = new DownloadListProgressEventArgs(
+                    DownloadListProgressEventArgs eventargsSizeCheckDone = new DownloadListProgressEventArgs(
                                                                     this.Wmgr.ThreadKey,
                                                                     this._itemNumber,
                                                                     this._progressCount,
                                                                     this._packageSize,
                                                                     this._completedSize,
                                                                     DEFAULT_ESTIMATED_TIME);
-                    this.Wmgr.OnRaiseDownloadListProgressEvent(eventargsProgress2);
+                    this.Wmgr.OnRaiseDownloadListProgressEvent(eventargsSizeCheckDone);
 
-                    this._downloadBlockSize = this._packageSize / NINTY_FOUR;
+                    this._downloadBlockSize = this._packageSize / DOWNLOAD_PROGRESS_STEPS;
                     if (0 == this._downloadBlockSize)
                     {
                         this._downloadBlockSize = 1;
@@ -224,13 +224,13 @@ namespace ElbeLix
                     foreach (string url in this.UrlList)
                     {
                         this.ValidUrlList.Add(url);
-                        if (this.IsTargetUrLsGiven)
+                        if (this.IsTargetUrlsGiven)
                         {
                             this.ValidTargetUrlList.Add(this.TargetUrlList[urlNumber++]);
                         }
                     }
 
-                    // Initialsing package size with list size
+                    // Initialising package size with list size
                     this._packageSize = this.ListSize;
 
                     this._downloadBlockSize = this._packageSize / HUNDRED;
@@ -293,8 +293,8 @@ namespace ElbeLix
             {
                 this.Wmgr.IsDownloadUrlInProgress = false;
                 this.Wmgr.IsDownloadListInProgress = false;
-                ErrorEventArgs errorEventArgs1 = new ErrorEventArgs(this.Wmgr.ThreadKey, e.Message);
-                this.Wmgr.OnErrorEvent(errorEventArgs1);
+                ErrorEventArgs errorEventArgs = new ErrorEventArgs(this.Wmgr.ThreadKey, e.Message);
+                this.Wmgr.OnErrorEvent(errorEventArgs);
 
                 // Raise DownLoadListEvent with DownloadListStatus WebServiceManagerResource.Failure
                 DownLoadListEventArgs downloadlistEventArgsFailure = new DownLoadListEventArgs(
@@ -322,13 +322,13 @@ namespace ElbeLix
         public bool isURLExists(string url)
         {
             var webRequest = WebRequest.Create(url);
-            webRequest.Method = "HEAD";
+            webRequest.Method = WebServiceManagerResource.HEAD;
 
             try
             {
                 using (var httpWebResponse = (HttpWebResponse)webRequest.GetResponse())
                 {
-                    if (httpWebResponse.StatusCode.ToString() != "OK")
+                    if (httpWebResponse.StatusCode != HttpStatusCode.OK)
                     {
                         return false;
                     }
@@ -450,16 +450,15 @@ namespace ElbeLix
 
             byte[] buffer = new byte[DOWNLOAD_CHUNK_SIZE];
 
-            HttpWebResponse reponse = null;
+            HttpWebResponse response = null;
 
             double estimatedtimeleft = DEFAULT_ESTIMATED_TIME;    // constant to display maximum time left
             FileStream clientFile = null;
             try
             {
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
-                RequestCachePolicy noCachePolicy = new RequestCachePolicy(RequestCacheLevel.BypassCache);
-                httpWebRequest.CachePolicy = noCachePolicy;
-                reponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                httpWebRequest.CachePolicy = new RequestCachePolicy(RequestCacheLevel.BypassCache);
+                response = (HttpWebResponse)httpWebRequest.GetResponse();
                 httpWebRequest.Method = WebServiceManagerResource.GET;
 
                 using (WebClient client = new WebClient())
@@ -468,11 +467,11 @@ namespace ElbeLix
                     // https via url is resolved using this
                     stream = client.OpenRead(url);
 
-                    fileSize = reponse.ContentLength;
+                    fileSize = response.ContentLength;
                     Uri uri = new Uri(url);
                     string[] segments = uri.Segments;
 
-                    if (true == this.IsTargetUrLsGiven)
+                    if (true == this.IsTargetUrlsGiven)
                     {
                         Uri u = new Uri(this.ValidTargetUrlList[itemNumber]);
                         DirectoryInfo di = new DirectoryInfo(this.ValidTargetUrlList[itemNumber].Remove(this.ValidTargetUrlList[itemNumber].Length - u.Segments[u.Segments.Length - 1].Length - 1));
@@ -559,7 +558,7 @@ namespace ElbeLix
                             {
                                 clientFile.Close();
                                 stream.Close();
-                                reponse.Close();
+                                response.Close();
                                 this.Wmgr.IsDownloadUrlInProgress = false;
                                 this.Wmgr.IsDownloadListInProgress = false;
 
@@ -582,7 +581,7 @@ namespace ElbeLix
                         if (false == this.IsPackageSizeGiven)
                         {
                                this._progressCount = (int)((this._completedSize * HUNDRED) / this._packageSize);
-                               this._progressCount = this._progressCount + FIVE;
+                               this._progressCount = this._progressCount + SIZE_CHECK_PROGRESS;
                         }
                         else
                         {
@@ -613,8 +612,8 @@ namespace ElbeLix
                 this.Wmgr.IsDownloadUrlInProgress = false;
                 this.Wmgr.IsDownloadListInProgress = false;
 
-                ErrorEventArgs errorEventArgs1 = new ErrorEventArgs(this.Wmgr.ThreadKey, e.Message);
-                this.Wmgr.OnErrorEvent(errorEventArgs1);
+                ErrorEventArgs errorEventArgs = new ErrorEventArgs(this.Wmgr.ThreadKey, e.Message);
+                this.Wmgr.OnErrorEvent(errorEventArgs);
                 DownLoadListEventArgs downloadlistEventArgsFailure = new DownLoadListEventArgs(
                                                                         this.Wmgr.ThreadKey,
                                                                         DownloadStage.FAILURE,
@@ -637,9 +636,9 @@ namespace ElbeLix
                     stream.Close();
                 }
 
-                if (null != reponse)
+                if (null != response)
                 {
-                    reponse.Close();
+                    response.Close();
                 }
             }
         }
@@ -659,7 +658,7 @@ namespace ElbeLix
             {
                 // New Request for downloading file
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url);
-                request.Credentials = (ICredentials)this.Wmgr.Credentials;
+                request.Credentials = this.Wmgr.Credentials;
                 request.Method = WebServiceManagerResource.HEAD;
                 response = (HttpWebResponse)request.GetResponse();
                 stream = response.GetResponseStream();

@@ -337,7 +337,7 @@ namespace ElbeLix
                 // index i in both lists refers to the same source and target pair.
                 download.UrlList = sorceTargetUrlPairs.Keys.ToList();
                 download.TargetUrlList = sorceTargetUrlPairs.Values.ToList();
-                download.IsTargetUrLsGiven = true;
+                download.IsTargetUrlsGiven = true;
                 download.ListSize = listSize;
                 download.IsPackageSizeGiven = true;
                 ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
@@ -379,7 +379,7 @@ namespace ElbeLix
                 download.Wmgr = this;
                 download.UrlList = sorceTargetUrlPairs.Keys.ToList();
                 download.TargetUrlList = sorceTargetUrlPairs.Values.ToList();
-                download.IsTargetUrLsGiven = true;
+                download.IsTargetUrlsGiven = true;
                 download.IsPackageSizeGiven = false;
                 ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
                 _downloadListThread = new Thread(downloadlistthread);
@@ -423,7 +423,7 @@ namespace ElbeLix
                 download.UrlList = urlList;
                 // No targets are supplied, so the download names its files from elsewhere and
                 // TargetUrlList stays unset.
-                download.IsTargetUrLsGiven = false;
+                download.IsTargetUrlsGiven = false;
                 download.ListSize = listSize;
                 download.IsPackageSizeGiven = true;
                 ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
@@ -460,7 +460,7 @@ namespace ElbeLix
                 DownloadItems download = new DownloadItems();
                 download.Wmgr = this;
                 download.UrlList = urlList;
-                download.IsTargetUrLsGiven = false;
+                download.IsTargetUrlsGiven = false;
                 // No total size is supplied, so IsPackageSizeGiven is false and the size is read
                 // from the server first.
                 download.IsPackageSizeGiven = false;
