@@ -4,7 +4,6 @@ using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Threading;
 using System.Timers;
 
@@ -53,13 +52,7 @@ namespace ElbeLix
         bool _timerElapsed = false;
         #endregion
         #region Internal Members
-        //Instance of static class to refer Web service class's methods
         internal string Url = String.Empty;
-        /// <summary>
-        /// Proxy instance created once per manager, so every query made through this manager shares
-        /// it.
-        /// </summary>
-        NG123ScanUpdates.NG123ScanUpdates _s1 = new NG123ScanUpdates.NG123ScanUpdates();
         /// <summary>
         /// Represent whether the operation was aborted
         /// </summary>
@@ -123,9 +116,9 @@ namespace ElbeLix
                 WebServiceQueryStartedEventArgs args = new WebServiceQueryStartedEventArgs(ThreadKey, WebServiceQueryStatus.STARTED_QUERY);
                 OnRaiseWebServiceQueryStartedEvent(args);
                 WebServiceMetods webservicemethods = new WebServiceMetods(this);
-                PluginInArgs args1 = new PluginInArgs();
-                args1.Model = Model;
-                args1.FirmwareVersion = string.Empty;
+                PluginInArgs pluginArgs = new PluginInArgs();
+                pluginArgs.Model = Model;
+                pluginArgs.FirmwareVersion = string.Empty;
                 // The caller's cultures are copied so the worker formats and looks up resources
                 // the same way as the calling thread.
                 Thread webservicethread = new Thread(new ParameterizedThreadStart(webservicemethods.wsGetPluginsByModel))
@@ -137,7 +130,7 @@ namespace ElbeLix
                 // As a background thread it does not keep the process alive; a query still running
                 // at exit is dropped.
                 webservicethread.IsBackground = true;
-                webservicethread.Start(args1);
+                webservicethread.Start(pluginArgs);
                 // Returning here means only that the thread was started; results and failures
                 // arrive later through events.
                 Log(WebServiceManagerResource.GetPluginListByModel + WebServiceManagerResource.Colon + WebServiceManagerResource.ThreadToCallWebServiceMethodWasCraeted);
@@ -169,9 +162,9 @@ namespace ElbeLix
                 WebServiceQueryStartedEventArgs args = new WebServiceQueryStartedEventArgs(ThreadKey, WebServiceQueryStatus.STARTED_QUERY);
                 OnRaiseWebServiceQueryStartedEvent(args);
                 WebServiceMetods webservicemethods = new WebServiceMetods(this);
-                PluginInArgs args1 = new PluginInArgs();
-                args1.Model = Model;
-                args1.FirmwareVersion = firmwareVersion;
+                PluginInArgs pluginArgs = new PluginInArgs();
+                pluginArgs.Model = Model;
+                pluginArgs.FirmwareVersion = firmwareVersion;
                 Thread webservicethread = new Thread(new ParameterizedThreadStart(webservicemethods.wsGetbyModelandFirmwareVersion))
                 {
                     CurrentCulture = Thread.CurrentThread.CurrentCulture,
@@ -179,7 +172,7 @@ namespace ElbeLix
                     IsBackground = true,
                     Name = "EVRERA:Get by model and firmware version"
                 };
-                webservicethread.Start(args1);
+                webservicethread.Start(pluginArgs);
                 Log(WebServiceManagerResource.GetPluginListByModelandFirmwareVersion + WebServiceManagerResource.Colon + WebServiceManagerResource.ThreadToCallWebServiceMethodWasCraeted);
             }
             catch (Exception e)
@@ -207,8 +200,8 @@ namespace ElbeLix
                 WebServiceQueryStartedEventArgs args = new WebServiceQueryStartedEventArgs(ThreadKey, WebServiceQueryStatus.STARTED_QUERY);
                 OnRaiseWebServiceQueryStartedEvent(args);
                 WebServiceMetods webservicemethods = new WebServiceMetods(this);
-                PluginInArgs args1 = new PluginInArgs();
-                args1.Family = family;
+                PluginInArgs pluginArgs = new PluginInArgs();
+                pluginArgs.Family = family;
                 // This thread is not named and not marked as background, unlike the other query
                 // threads, so it keeps the process alive until the call returns.
                 Thread webservicethread = new Thread(new ParameterizedThreadStart(webservicemethods.wsGetbyFamily))
@@ -216,7 +209,7 @@ namespace ElbeLix
                     CurrentCulture = Thread.CurrentThread.CurrentCulture,
                     CurrentUICulture = Thread.CurrentThread.CurrentUICulture
                 };
-                webservicethread.Start(args1);
+                webservicethread.Start(pluginArgs);
                 Log(WebServiceManagerResource.GetPluginListByFamily + WebServiceManagerResource.Colon + WebServiceManagerResource.ThreadToCallWebServiceMethodWasCraeted);
             }
             catch (Exception e)
@@ -263,7 +256,7 @@ namespace ElbeLix
                 WebServiceQueryStartedEventArgs args = new WebServiceQueryStartedEventArgs(ThreadKey, WebServiceQueryStatus.STARTED_QUERY);
                 OnRaiseWebServiceQueryStartedEvent(args);
                 WebServiceMetods webservicemethods = new WebServiceMetods(this);
-                System.Threading.Thread webservicethread = new System.Threading.Thread(new System.Threading.ThreadStart(webservicemethods.wsGetLanguageList));
+                Thread webservicethread = new Thread(new ThreadStart(webservicemethods.wsGetLanguageList));
                 webservicethread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 webservicethread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 webservicethread.IsBackground = true;
@@ -340,10 +333,9 @@ namespace ElbeLix
                 download.IsTargetUrlsGiven = true;
                 download.ListSize = listSize;
                 download.IsPackageSizeGiven = true;
-                ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
                 // The field is overwritten each time, so it only ever references the most recent
                 // download thread.
-                _downloadListThread = new Thread(downloadlistthread);
+                _downloadListThread = new Thread(new ThreadStart(download.dwDownloadList));
                 _downloadListThread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
@@ -381,8 +373,7 @@ namespace ElbeLix
                 download.TargetUrlList = sorceTargetUrlPairs.Values.ToList();
                 download.IsTargetUrlsGiven = true;
                 download.IsPackageSizeGiven = false;
-                ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
-                _downloadListThread = new Thread(downloadlistthread);
+                _downloadListThread = new Thread(new ThreadStart(download.dwDownloadList));
                 _downloadListThread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
@@ -426,8 +417,7 @@ namespace ElbeLix
                 download.IsTargetUrlsGiven = false;
                 download.ListSize = listSize;
                 download.IsPackageSizeGiven = true;
-                ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
-                _downloadListThread = new Thread(downloadlistthread);
+                _downloadListThread = new Thread(new ThreadStart(download.dwDownloadList));
                 _downloadListThread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
@@ -464,8 +454,7 @@ namespace ElbeLix
                 // No total size is supplied, so IsPackageSizeGiven is false and the size is read
                 // from the server first.
                 download.IsPackageSizeGiven = false;
-                ThreadStart downloadlistthread = new ThreadStart(download.dwDownloadList);
-                _downloadListThread = new Thread(downloadlistthread);
+                _downloadListThread = new Thread(new ThreadStart(download.dwDownloadList));
                 _downloadListThread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 _downloadListThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
                 _downloadListThread.IsBackground = true;
@@ -492,7 +481,7 @@ namespace ElbeLix
             Log(WebServiceManagerResource.CheckServiceAvailability);
             // Created outside the try so that the finally block can always disable and dispose it.
             System.Timers.Timer timer = new System.Timers.Timer();
-            Thread Workingthread = null;
+            Thread workingThread = null;
             try
             {
                 // All three flags are reset before the worker starts, so results from an earlier
@@ -501,14 +490,14 @@ namespace ElbeLix
                 _isServiceAvailableStatusChanged = false;
                 _timerElapsed = false;
                 WebServiceMetods webservicemethods = new WebServiceMetods(this);
-                Workingthread = new Thread(new ThreadStart(webservicemethods.wsCheckServiceAvailability))
+                workingThread = new Thread(new ThreadStart(webservicemethods.wsCheckServiceAvailability))
                 {
                     CurrentCulture = Thread.CurrentThread.CurrentCulture,
                     CurrentUICulture = Thread.CurrentThread.CurrentUICulture,
                     IsBackground = true,
                     Name = "EVRERA:Check Service Availability"
                 };
-                Workingthread.Start();
+                workingThread.Start();
                 // AutoReset true lets the timer fire again every interval; this is harmless
                 // because the handler only sets the flag to true.
                 timer.AutoReset = true;
@@ -543,9 +532,9 @@ namespace ElbeLix
                 timer.Dispose();
                 // Every availability check, successful or not, aborts its own worker, which is still
                 // waiting for the service when the timeout ran out; a running download is left alone.
-                if (Workingthread != null)
+                if (workingThread != null)
                 {
-                    Workingthread.Abort();
+                    workingThread.Abort();
                 }
             }
         }
@@ -580,7 +569,7 @@ namespace ElbeLix
                     if (string.Empty == value.ToString())
                     {
                         // An empty value falls back to a subfolder of the system temp path.
-                        _tempDownloadFolder = System.IO.Path.GetTempPath() + WebServiceManagerResource.ForwardSlash + WebServiceManagerResource.TempFolder;
+                        _tempDownloadFolder = Path.GetTempPath() + WebServiceManagerResource.ForwardSlash + WebServiceManagerResource.TempFolder;
                         dirTempDownloadFolder = new DirectoryInfo(_tempDownloadFolder);
                     }
                     else

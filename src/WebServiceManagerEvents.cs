@@ -1,8 +1,4 @@
 using System;
-using System.Linq;
-using System.IO;
-using System.Net.NetworkInformation;
-using System.ComponentModel;
 
 namespace ElbeLix
 {
