@@ -41,7 +41,6 @@ namespace ElbeLix
         /// This leaves _ws and _wsmgr null, so the query methods need the other constructor.
         /// </summary>
         internal WebServiceMetods()
-            :base()
         {
         }
 
@@ -78,8 +77,7 @@ namespace ElbeLix
             {
                 _wsmgr.IsServiceAvailable = false;
                 _wsmgr.IsServiceAvailableStatusChanged = true;
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsCheckServiceAvailability + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsCheckServiceAvailability + WebServiceManagerResource.Colon + ex.Message);
             }
         }
         #endregion
@@ -106,8 +104,7 @@ namespace ElbeLix
                 _wsmgr.OnRaisePluginListByModelAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey,ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetPluginsByModel + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetPluginsByModel + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -125,14 +122,12 @@ namespace ElbeLix
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus qs = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> pluginInfoList = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey,qs, pluginInfoList);
+                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey,WebServiceQueryStatus.FAILURE, pluginInfoList);
                 _wsmgr.OnRaisePluginListByModelAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey,ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetPluginsForModelCompleted + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetPluginsForModelCompleted + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -150,14 +145,12 @@ namespace ElbeLix
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus qs = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> pluginInfoList = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey,qs, pluginInfoList);
+                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey,WebServiceQueryStatus.FAILURE, pluginInfoList);
                 _wsmgr.OnRaisePluginListByModelandFirmwareVersionAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey,ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetbyModelandFirmwareVersion + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetbyModelandFirmwareVersion + WebServiceManagerResource.Colon + ex.Message);
             }
 
         }
@@ -171,14 +164,12 @@ namespace ElbeLix
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus qs = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> pluginInfoList = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey,qs, pluginInfoList);
+                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey,WebServiceQueryStatus.FAILURE, pluginInfoList);
                 _wsmgr.OnRaisePluginListByModelandFirmwareVersionAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey,ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetPluginForModelFirmwareAndRevisionCompleted + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetPluginForModelFirmwareAndRevisionCompleted + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -195,14 +186,12 @@ namespace ElbeLix
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus qs = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> pluginInfoList = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey, qs, pluginInfoList);
+                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey, WebServiceQueryStatus.FAILURE, pluginInfoList);
                 _wsmgr.OnRaisePluginListByFamilyAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey, ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetbyFamily + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetbyFamily + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -215,14 +204,12 @@ namespace ElbeLix
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus qs = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> pluginInfoList = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey, qs, pluginInfoList);
+                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey, WebServiceQueryStatus.FAILURE, pluginInfoList);
                 _wsmgr.OnRaisePluginListByFamilyAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey, ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetPluginForFamilyCompleted + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetPluginForFamilyCompleted + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -244,8 +231,7 @@ namespace ElbeLix
                 _wsmgr.OnRaiseAllPluginsListAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey, ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetAllPlugins + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetAllPlugins + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -259,13 +245,11 @@ namespace ElbeLix
             catch (Exception ex)
             {
                 List<ScannerPlugInVersion> pluginInfoList = new List<ScannerPlugInVersion>();
-                WebServiceQueryStatus qs = WebServiceQueryStatus.FAILURE;
-                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey, qs,pluginInfoList);
+                PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey, WebServiceQueryStatus.FAILURE,pluginInfoList);
                 _wsmgr.OnRaiseAllPluginsListAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey, ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetAllPluginsCompleted + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.ws_GetAllPluginsCompleted + WebServiceManagerResource.Colon + ex.Message);
             }
 
         }
@@ -290,8 +274,7 @@ namespace ElbeLix
                 _wsmgr.OnRaiseLanguageListAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey, ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetLanguageList + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetLanguageList + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -345,8 +328,7 @@ namespace ElbeLix
                 _wsmgr.OnRaiseAppUpdateManifestURLAvailableEvent(eArgs);
                 ErrorEventArgs errEventArgs = new ErrorEventArgs(_wsmgr.ThreadKey, ex.Message);
                 _wsmgr.OnErrorEvent(errEventArgs);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetAppUpdateManifestFileURL + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.wsGetAppUpdateManifestFileURL + WebServiceManagerResource.Colon + ex.Message);
             }
         }
 
@@ -455,8 +437,7 @@ namespace ElbeLix
             {
                 qs = WebServiceQueryStatus.FAILURE;
                 PluginsListAvailableEventArgs eArgs = new PluginsListAvailableEventArgs(_wsmgr.ThreadKey, qs, pluginList);
-                string s = WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.CreatePluginList + WebServiceManagerResource.Colon + ex.Message;
-                _wsmgr.Log(s);
+                _wsmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + WebServiceManagerResource.CreatePluginList + WebServiceManagerResource.Colon + ex.Message);
                 return eArgs;
             }
         }
